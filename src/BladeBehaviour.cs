@@ -6,7 +6,7 @@ public class BladeBehaviour : MonoBehaviour
     [SerializeField] public AudioSource AudioSource;
     [SerializeField] public TouchInput touchInput;
     [SerializeField] public GameObject bladeTrailPrefab;
-    [SerializeField] public float minCuttingVelocity = .001f;
+    [SerializeField] public float minCuttingVelocity = 3.6f;
     public bool IgnoreSpeed = false;
 
     private Vector3 lastWorldPosition = Vector3.zero;
@@ -60,9 +60,9 @@ public class BladeBehaviour : MonoBehaviour
 
     void UpdateCut()
     {
-        // This is distance moved multiplied by frame time. For example, 0.5 units in a 0.02 s
-        // frame gives 0.01, which is above the default 0.001.
-        float speed = (rb.position - lastWorldPosition).magnitude*Time.deltaTime;
+        // This is distance moved divided by frame time, in units a second. For example, 0.5 units
+        // in a 0.02 s frame gives 25, which is above the default 3.6.
+        float speed = (rb.position - lastWorldPosition).magnitude/Time.deltaTime;
         
         // The collider is on only while dragging fast enough, so a finger held still slices
         // nothing. IgnoreSpeed drops the speed rule.
