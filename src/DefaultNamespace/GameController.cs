@@ -118,6 +118,7 @@ namespace DefaultNamespace
         {
             _scorePoints = 0;
             _health = 3;
+            _comboSliceCount = 0;
             UpdateScorePointsUi();
             UpdateHealthUi();
 
