@@ -28,8 +28,7 @@ public class BombBehaviour : MonoBehaviour
         if (col.CompareTag("Blade"))
         {
             
-            var transform1 = transform;
-            var position = transform1.position;
+            var position = transform.position;
 
             Instantiate(DestroyEffectPrefab, position, Quaternion.identity);
 

@@ -29,9 +29,8 @@ public class ItemBehaviour : MonoBehaviour
     {
         if (col.CompareTag("Blade"))
         {
-            var transform1 = transform;
-            var position = transform1.position;
-            var rotation = transform1.rotation;
+            var position = transform.position;
+            var rotation = transform.rotation;
 
             var slice = Instantiate(SlicePrefab, position, rotation);
             // The halves take over the item's motion, so they keep flying along the same arc.

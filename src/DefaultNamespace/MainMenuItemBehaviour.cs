@@ -13,9 +13,8 @@ namespace DefaultNamespace
         /// </summary>
         public void CreateSlice()
         {
-            var transform1 = transform;
-            var position = transform1.position;
-            var rotation = transform1.rotation;
+            var position = transform.position;
+            var rotation = transform.rotation;
 
             // The slice is parented next to the item and activated explicitly, so the prefab may
             // be stored inactive.
