@@ -95,7 +95,7 @@ public class ItemsSpawner : MonoBehaviour
 
             if (itemIndex < temp)
             {
-                var spawnedItem = Instantiate(item.Prefab, spawnPoint.position, spawnPoint.rotation, ItemsRoot) as GameObject;
+                var spawnedItem = Instantiate(item.Prefab, spawnPoint.position, spawnPoint.rotation, ItemsRoot);
                 // Every spawned object is destroyed after five seconds, whether it was sliced or
                 // not.
                 Destroy(spawnedItem, 5f);
