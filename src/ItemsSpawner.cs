@@ -85,15 +85,15 @@ public class ItemsSpawner : MonoBehaviour
 
         // Weighted pick: with weights 3 and 1, a roll in [0,3) picks the first item and a roll in
         // [3,4) picks the second.
-        var itemIndex = UnityEngine.Random.Range(0f, _totalChance);
+        var roll = UnityEngine.Random.Range(0f, _totalChance);
 
-        float temp = 0f;
+        float chanceSum = 0f;
 
         foreach (var item in Items)
         {
-            temp += item.Chance;
+            chanceSum += item.Chance;
 
-            if (itemIndex < temp)
+            if (roll < chanceSum)
             {
                 var spawnedItem = Instantiate(item.Prefab, spawnPoint.position, spawnPoint.rotation, ItemsRoot);
                 // Every spawned object is destroyed after five seconds, whether it was sliced or
