@@ -7,7 +7,7 @@ namespace DefaultNamespace
     /// Turns pointer events on a UI element into drag state, world position and per-event drag
     /// motion.
     /// </summary>
-    public class TouchInput : MonoBehaviour, IPointerDownHandler, IEventSystemHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class TouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         private Vector2 _input = Vector2.zero;
 
