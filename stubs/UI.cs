@@ -40,31 +40,27 @@ namespace UnityEngine.EventSystems
         public Camera pressEventCamera;
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
     }
